@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnitySampleAssets.CrossPlatformInput;
 
 public class RateGamePanelScript : MonoBehaviour {
 
