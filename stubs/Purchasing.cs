@@ -10,7 +10,7 @@ namespace UnityEngine.Purchasing
 {
 	public enum ProductType { Consumable, NonConsumable, Subscription }
 	public enum PurchaseProcessingResult { Complete, Pending }
-	public enum PurchaseFailureReason { PurchasingUnavailable, ProductUnavailable, UserCancelled, PaymentDeclined, Unknown }
+	public enum PurchaseFailureReason { UserCancelled, PaymentDeclined }
 	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
 
 	public static class AppleAppStore { public const string Name = "AppleAppStore"; }
@@ -46,7 +46,7 @@ namespace UnityEngine.Purchasing
 				: Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.OSXPlayer ? AppleAppStore.Name
 				: Application.platform == RuntimePlatform.WSAPlayerX64 ? WinRT.Name : null;
 			string storeSpecificId;
-			products.Add (new ProductDefinition { id = id, type = type,
+			products.Add (new ProductDefinition { id = id,
 				storeSpecificId = store != null && storeIDs.byStore.TryGetValue (store, out storeSpecificId) ? storeSpecificId : id });
 			return this;
 		}
@@ -55,7 +55,6 @@ namespace UnityEngine.Purchasing
 	public class ProductDefinition
 	{
 		public string id, storeSpecificId;
-		public ProductType type;
 	}
 
 	public class Product

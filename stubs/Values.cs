@@ -18,7 +18,6 @@ namespace UnityEngine
 		public static Vector2 operator / (Vector2 a, float d) { return new Vector2 (a.x / d, a.y / d); }
 		public static implicit operator Vector2 (Vector3 v) { return new Vector2 (v.x, v.y); }
 		public static implicit operator Vector3 (Vector2 v) { return new Vector3 (v.x, v.y, 0); }
-		public override string ToString () { return string.Format ("({0:F2}, {1:F2})", x, y); }
 	}
 
 	public struct Vector3
@@ -30,7 +29,6 @@ namespace UnityEngine
 		public static Vector3 operator + (Vector3 a, Vector3 b) { return new Vector3 (a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator - (Vector3 a, Vector3 b) { return new Vector3 (a.x - b.x, a.y - b.y, a.z - b.z); }
 		public static Vector3 operator * (Vector3 a, float d) { return new Vector3 (a.x * d, a.y * d, a.z * d); }
-		public override string ToString () { return string.Format ("({0:F2}, {1:F2}, {2:F2})", x, y, z); }
 	}
 
 	public struct Quaternion
@@ -89,8 +87,6 @@ namespace UnityEngine
 			t = Mathf.Clamp (t, 0, 1);
 			return new Color (a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 		}
-
-		public override string ToString () { return string.Format ("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
 	}
 
 	public static class Mathf
@@ -123,7 +119,7 @@ namespace UnityEngine
 		public static void Log (object message) { Console.WriteLine (message); }
 	}
 
-	public enum RuntimePlatform { OSXPlayer, WindowsPlayer, IPhonePlayer, Android, LinuxPlayer, WSAPlayerX64 }
+	public enum RuntimePlatform { OSXPlayer, IPhonePlayer, Android, WSAPlayerX64 }
 
 	public static class Application
 	{
