@@ -62,5 +62,6 @@ public abstract class SceneTest : IDisposable {
 		}
 		Engine.Frame (0);
 		Console.SetOut (console);
+		Directory.Delete (Application.persistentDataPath, true);
 	}
 }
