@@ -102,8 +102,8 @@ namespace UnityEngine
 		public struct Burst
 		{
 			public float time;
-			public short minCount;
-			public Burst (float time, short count) { this.time = time; minCount = count; }
+			/// <summary>Only the time is kept: no particles are drawn here.</summary>
+			public Burst (float time, short count) { this.time = time; }
 		}
 
 		public class EmissionModule
