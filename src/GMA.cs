@@ -192,9 +192,8 @@ public class GMA : MonoBehaviour
 
 	void HandleInterstitialAdClosed (object sender, EventArgs args)
 	{
-		AdRequest request = new AdRequest.Builder ().Build ();
-		// Reuses the same interstitial object to preload the next ad.
-		this.interstitial.LoadAd (request);
+		// A shown interstitial can't load again, so a new one preloads the next ad.
+		LoadInterstitial ();
 		SetBannerVisibility (false);//hide banner after inter
 	}
 

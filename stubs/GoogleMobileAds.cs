@@ -1,6 +1,7 @@
 // Stand-in for Google Mobile Ads (GoogleMobileAds.Api), an ad service that can't be had here: no ad
 // network, only the members that GMA calls. A load answers at once and succeeds, unless a test sets
-// AdRequest.failWith or AdRequest.noAnswer; Show raises the ad's events in order.
+// AdRequest.failWith or AdRequest.noAnswer; Show raises the ad's events in order. An interstitial is
+// used once: after it shows, it loads no more.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -89,11 +90,11 @@ namespace GoogleMobileAds.Api
 	public class InterstitialAd
 	{
 		public event EventHandler<EventArgs> OnAdClosed;
-		bool loaded;
+		bool loaded, shown;
 
 		public InterstitialAd (string adUnitId) { }
 
-		public void LoadAd (AdRequest request) { AdRequest.Answer (() => loaded = true, message => { }); }
+		public void LoadAd (AdRequest request) { if (!shown) AdRequest.Answer (() => loaded = true, message => { }); }
 		public bool IsLoaded () { return loaded; }
 
 		/// <summary>Closes at once, as if the player closed it.</summary>
@@ -101,6 +102,7 @@ namespace GoogleMobileAds.Api
 		{
 			if (!loaded) return;
 			loaded = false;
+			shown = true;
 			OnAdClosed?.Invoke (this, EventArgs.Empty);
 		}
 	}
