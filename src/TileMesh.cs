@@ -61,6 +61,10 @@ public class TileMesh : MonoBehaviour
 	}
 
 	void Generate() {
+		// The previous mesh is released, or each rebuild would leak one.
+		if (mesh != null) {
+			DestroyImmediate(mesh);
+		}
 		GetComponent<MeshFilter>().mesh = mesh = new Mesh();
 		mesh.name = "Procedural Grid";
 
