@@ -6,21 +6,17 @@ public class DissolveController : MonoBehaviour
 {
     public Material dissolveMaterial;
 
-    public DissolveController()
-    {
-    }
-
     public void Hide()
     {
-        base.gameObject.SetActive(false);
+        gameObject.SetActive(false);
     }
 
     public void Show(float startDissolve, float endDissolve, float transtitionTime, float delay)
     {
-        base.gameObject.SetActive(true);
+        gameObject.SetActive(true);
         // Set the start level now so the object shows no stale level during the delay.
         this.dissolveMaterial.SetFloat("_Level", startDissolve);
-        base.StartCoroutine(this.Dissolve(startDissolve, endDissolve, transtitionTime, delay));
+        StartCoroutine(this.Dissolve(startDissolve, endDissolve, transtitionTime, delay));
     }
 
     private IEnumerator Dissolve(float startVal, float endVal, float transitionTime, float delay)
