@@ -34,10 +34,10 @@ public class FireworksAudioScript : MonoBehaviour {
 		// never play.
 		emissionRate = particles.emission.rate.constantMax;
 		emissionShootRate = 1.0f/emissionRate;
-		ParticleSystem.Burst[] a = new ParticleSystem.Burst[particles.emission.burstCount];
-		particles.emission.GetBursts (a);
+		ParticleSystem.Burst[] bursts = new ParticleSystem.Burst[particles.emission.burstCount];
+		particles.emission.GetBursts (bursts);
 		// Assumes at least one burst; only the first burst's time is tracked.
-		firstBurstDelay = a [0].time;
+		firstBurstDelay = bursts [0].time;
 		timeElapsed = 0;
 	}
 
@@ -70,9 +70,8 @@ public class FireworksAudioScript : MonoBehaviour {
 	}
 
 	IEnumerator PlayDelayedSound(FireworksSoundType type, float delay){
-		float waitTime = delay;
 		AudioClip audioClip = null;
-		yield return new WaitForSeconds (waitTime);
+		yield return new WaitForSeconds (delay);
 
 		if (type == FireworksSoundType.Mortar) {
 			audioClip = mortarSounds [Random.Range (0, mortarSounds.Length)];
